@@ -38,7 +38,7 @@ namespace Server.WS
             {
                 MessageContents msgContents = new MessageContents();
                 msgContents.MessageId = i;
-                msgContents.Payload = MessageContents.CreatePayload(size);
+                msgContents.Payload = string.Concat(Messages.WS.Eventing.MessageContents.CreatePayload(size));
                 m_messages.Add(msgContents);
             }
         }
