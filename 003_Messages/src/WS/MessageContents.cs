@@ -41,8 +41,8 @@ namespace Messages.WS
 		public string ToString
 		{
 			get{
-				// Throws on a null Payload; the text ends at "Timeusage: " with no value after it.
-				return "Id: "+MessageId.ToString()+" Payload: "+Payload.Length+" Timeusage: ";
+				// Throws on a null Payload.
+				return "Id: "+MessageId.ToString()+" Payload: "+Payload.Length+" Timeusage: "+GetTimeUsage();
 			}
 			// DataContractSerializer needs a setter on a DataMember property; values received here
 			// are dropped.
@@ -69,9 +69,7 @@ namespace Messages.WS
 		/// </returns>
 		private int GetTimeUsage()
 		{
-			// Milliseconds is only the 0-999 component, so 1.25 s gives 250, not 1250;
-			// TotalMilliseconds would give the whole span.
-			return Time1.Subtract(Time0).Milliseconds;
+			return (int)Time1.Subtract(Time0).TotalMilliseconds;
 		}
 
 	}
