@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Messages.WS.Eventing;
@@ -70,11 +72,21 @@ namespace Tests
         [Fact]
         public void SendingServerSendMessageReachesTheSubscribers()
         {
+            // SendingServer reads LocalServer's own configuration, in a domain of its own.
+            string folder = Path.GetDirectoryName(typeof(BrokerTests).Assembly.Location);
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = folder;
+            setup.ConfigurationFile = Path.Combine(folder, "LocalServer.exe.config");
+            AppDomain.CreateDomain("LocalServer", null, setup).DoCallBack(SendMessage);
+            broker.Sink.WaitFor("Notify", Test + "/MessageSending", "<mc:MessageId>sent-by-SendMessage<");
+        }
+
+        static void SendMessage()
+        {
             MessageContents contents = new MessageContents();
             contents.MessageId = "sent-by-SendMessage";
             contents.Payload = MessageContents.CreatePayload(10);
             new SendingServer.SendingServer().SendMessage(new MessageTransferRequest(contents));
-            broker.Sink.WaitFor("Notify", Test + "/MessageSending", "<mc:MessageId>sent-by-SendMessage<");
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -21,7 +22,7 @@ namespace Tests
 
         public Started(string exe, string arguments = "")
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\" " + arguments);
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Path.GetDirectoryName(typeof(Started).Assembly.Location), exe) + "\" " + arguments);
             info.UseShellExecute = false;
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
@@ -89,7 +90,7 @@ namespace Tests
                     try
                     {
                         HttpListenerContext context = listener.GetContext();
-                        string body = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();
+                        string body = new StreamReader(context.Request.InputStream).ReadToEnd();
                         lock (received) received.Add(new KeyValuePair<string, string>(context.Request.Url + " " + context.Request.Headers["SOAPAction"], body));
                         context.Response.StatusCode = 202;
                         context.Response.Close();
