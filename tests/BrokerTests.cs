@@ -34,6 +34,7 @@ namespace Tests
             string fields = "<ow:Location>Bergen</ow:Location><ow:Speed>65</ow:Speed><ow:Comments>gale from the west</ow:Comments></ow:WindReport>";
             broker.Sink.WaitFor("Notify", "\"http://www.example.org/oceanwatch/WindReport\"", fields);
             broker.EventSink.WaitFor("<ow:Comments>gale from the west</ow:Comments>");
+            Assert.Contains("<ow:Location>Bergen</ow:Location>", broker.EventSink.Output);
             Assert.Contains("<ow:Speed>65</ow:Speed>", broker.EventSink.Output);
             broker.Server.WaitFor("Delivery to http://localhost:8010/Down failed");
         }
@@ -83,9 +84,7 @@ namespace Tests
 
         static void SendMessage()
         {
-            MessageContents contents = new MessageContents();
-            contents.MessageId = "sent-by-SendMessage";
-            contents.Payload = MessageContents.CreatePayload(10);
+            MessageContents contents = new MessageContents { MessageId = "sent-by-SendMessage", Payload = MessageContents.CreatePayload(10) };
             new SendingServer.SendingServer().SendMessage(new MessageTransferRequest(contents));
         }
     }

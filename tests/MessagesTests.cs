@@ -18,10 +18,8 @@ namespace Tests
         [Fact]
         public void NotifyMessageReadsBackWhatWasWritten()
         {
-            MessageContents sent = new MessageContents();
-            sent.DateTime = new DateTime(2026, 12, 13, 8, 30, 15, DateTimeKind.Utc);
-            sent.MessageId = "7";
-            sent.Payload = new string[] { "first", "second" };
+            MessageContents sent = new MessageContents { DateTime = new DateTime(2026, 12, 13, 8, 30, 15, DateTimeKind.Utc), MessageId = "7",
+                Payload = new string[] { "first", "second" } };
             // The Notify endpoint's contract gives the message's form: XmlSerializer, unwrapped body.
             TypedMessageConverter converter = TypedMessageConverter.Create(typeof(MessageTransferRequest),
                 "http://www.example.org/test/MessageSending", new XmlSerializerFormatAttribute());
@@ -61,9 +59,7 @@ namespace Tests
     {
         static WS.MessageTransferRequest Request(int id)
         {
-            WS.MessageContents contents = new WS.MessageContents();
-            contents.MessageId = id;
-            return new WS.MessageTransferRequest(contents);
+            return new WS.MessageTransferRequest(new WS.MessageContents { MessageId = id });
         }
 
         [Fact]
@@ -74,8 +70,7 @@ namespace Tests
             Assert.Throws<ArgumentOutOfRangeException>(() => server.GetMessage(Request(1)));
 
             server.Initialize(1, 10);
-            WS.MessageContents set = new WS.MessageContents();
-            set.MessageId = 99;
+            WS.MessageContents set = new WS.MessageContents { MessageId = 99 };
             Assert.True(server.SetMessage(new WS.MessageTransferRequest(set)));
 
             Assert.Equal(10, server.GetMessage(Request(1)).Message.Payload.Length);
@@ -85,29 +80,15 @@ namespace Tests
 
     public class ToStringTests
     {
-        static readonly DateTime Time0 = new DateTime(2026, 12, 13, 12, 0, 0, 250);
-        static readonly DateTime Time1 = new DateTime(2026, 12, 13, 12, 0, 1, 500);
-
         [Fact]
-        public void WSGivesIdPayloadLengthAndTimeUsageInMs()
+        public void WSAndMIPGiveIdPayloadLengthAndTimeUsage()
         {
-            WS.MessageContents contents = new WS.MessageContents();
-            contents.MessageId = 3;
-            contents.Payload = "abcd";
-            contents.Time0 = Time0;
-            contents.Time1 = Time1;
-            Assert.Equal("Id: 3 Payload: 4 Timeusage: 1250", contents.ToString);
-        }
-
-        [Fact]
-        public void MIPGivesIdTimeUsageAndPayloadLength()
-        {
-            MIP.MessageContents contents = new MIP.MessageContents();
-            contents.MessageId = 3;
-            contents.Payload = "abcd";
-            contents.Time0 = Time0;
-            contents.Time1 = Time1;
-            Assert.Equal("Id: 3 Timeusage: 00:00:01.2500000 Payload: 4", contents.ToString);
+            DateTime time0 = new DateTime(2026, 12, 13, 12, 0, 0, 250);
+            DateTime time1 = new DateTime(2026, 12, 13, 12, 0, 1, 500);
+            WS.MessageContents ws = new WS.MessageContents { MessageId = 3, Payload = "abcd", Time0 = time0, Time1 = time1 };
+            MIP.MessageContents mip = new MIP.MessageContents { MessageId = 3, Payload = "abcd", Time0 = time0, Time1 = time1 };
+            Assert.Equal("Id: 3 Payload: 4 Timeusage: 1250", ws.ToString);
+            Assert.Equal("Id: 3 Timeusage: 00:00:01.2500000 Payload: 4", mip.ToString);
         }
     }
 
@@ -124,17 +105,12 @@ namespace Tests
         [Fact]
         public void RequestAndResponseTypesRoundTrip()
         {
-            Messages.MessageContents plain = new Messages.MessageContents();
-            plain.MessageId = "m1";
-            plain.Payload = "plain";
+            Messages.MessageContents plain = new Messages.MessageContents { MessageId = "m1", Payload = "plain" };
             Assert.Equal("plain", RoundTrip(new Messages.MessageTransferRequest(plain)).message.Payload);
 
-            MIP.MessageContents mip = new MIP.MessageContents();
-            mip.MessageId = 4;
-            mip.Payload = "mip";
+            MIP.MessageContents mip = new MIP.MessageContents { MessageId = 4, Payload = "mip" };
             Assert.Equal("mip", RoundTrip(new MIP.MessageTransferRequest(mip)).Message.Payload);
-            MIP.MessageTransferResponse response = new MIP.MessageTransferResponse(mip);
-            response.Status = "ok";
+            MIP.MessageTransferResponse response = new MIP.MessageTransferResponse(mip) { Status = "ok" };
             MIP.MessageTransferResponse readResponse = RoundTrip(response);
             Assert.Equal(4, readResponse.Message.MessageId);
             Assert.Equal("ok", readResponse.Status);
@@ -146,11 +122,8 @@ namespace Tests
         [Fact]
         public void WriteXmlWritesTheReportElementWithItsDateTimeInUtc()
         {
-            EventSource.WindReport report = new EventSource.WindReport();
-            report.DateTime = new DateTime(2026, 12, 13, 12, 0, 0, DateTimeKind.Utc);
-            report.Location = "Bergen";
-            report.Speed = 65;
-            report.Comments = "gale";
+            EventSource.WindReport report = new EventSource.WindReport { DateTime = new DateTime(2026, 12, 13, 12, 0, 0, DateTimeKind.Utc),
+                Location = "Bergen", Speed = 65, Comments = "gale" };
             StringWriter text = new StringWriter();
             using (XmlWriter writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
             {
