@@ -45,13 +45,23 @@ namespace Tests
             Assert.Equal(new string('a', 10), MessageContents.CreatePayload(10)[0]);
         }
 
-        [Fact]
-        public void NegativeContentLengthIsRefused()
+        static XmlReader Reader(string contentLength, string after)
         {
-            XmlReader reader = XmlReader.Create(new StringReader("<mc:MessageContents xmlns:mc=\"http://www.example.org/test\">" +
-                "<mc:DateTime>2026-12-13T08:30:15Z</mc:DateTime><mc:MessageId>1</mc:MessageId><mc:ContentLength>-1</mc:ContentLength></mc:MessageContents>"));
-            reader.MoveToContent();
-            Assert.Throws<XmlException>(() => new MessageContents().ReadXml(reader));
+            XmlReader reader = XmlReader.Create(new StringReader("<w><mc:MessageContents xmlns:mc=\"http://www.example.org/test\">" +
+                "<mc:DateTime>2026-12-13T08:30:15Z</mc:DateTime><mc:MessageId>1</mc:MessageId><mc:ContentLength>" + contentLength + "</mc:ContentLength>" +
+                "<mc:Payload0>x</mc:Payload0></mc:MessageContents>" + after + "</w>"));
+            reader.ReadStartElement("w");
+            return reader;
+        }
+
+        [Fact]
+        public void ReadXmlStopsAtItsOwnEndTagAndRefusesANegativeContentLength()
+        {
+            XmlReader reader = Reader("1", "<next/>");
+            new MessageContents().ReadXml(reader);
+            Assert.Equal("next", reader.LocalName);
+
+            Assert.Throws<XmlException>(() => new MessageContents().ReadXml(Reader("-1", "")));
         }
     }
 
@@ -63,18 +73,18 @@ namespace Tests
         }
 
         [Fact]
-        public void GetMessageAnswersTheMessageAtTheIdsPlace()
+        public void GetMessageAnswersTheLatestMessageWithTheId()
         {
             MessageServer server = new MessageServer();
             Assert.Equal(new string('a', 36864), server.GetMessage(Request(0)).Message.Payload);
-            Assert.Throws<ArgumentOutOfRangeException>(() => server.GetMessage(Request(1)));
+            Assert.Null(server.GetMessage(Request(1)).Message);
 
-            server.Initialize(1, 10);
             WS.MessageContents set = new WS.MessageContents { MessageId = 99 };
             Assert.True(server.SetMessage(new WS.MessageTransferRequest(set)));
+            Assert.Same(set, server.GetMessage(Request(99)).Message);
 
-            Assert.Equal(10, server.GetMessage(Request(1)).Message.Payload.Length);
-            Assert.Same(set, server.GetMessage(Request(2)).Message);
+            server.Initialize(2, 10);
+            Assert.Equal(10, server.GetMessage(Request(0)).Message.Payload.Length);
         }
     }
 

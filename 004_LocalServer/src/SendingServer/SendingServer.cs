@@ -5,10 +5,7 @@ namespace SendingServer
 {
     public class SendingServer
     {
-        /// <summary>
-        /// Static, so each new SendingServer replaces the factory shared by every instance.
-        /// </summary>
-        static ChannelFactory<IMessageSending> channelNotification;
+        ChannelFactory<IMessageSending> channelNotification;
 
         public void SendMessage(MessageTransferRequest message)
         {
@@ -33,9 +30,9 @@ namespace SendingServer
        
         public void SendMessageOpenConnection(MessageTransferRequest message)
         {
-            // Channels created here are never closed.
             IMessageSending channel = channelNotification.CreateChannel();
             channel.SendMessage(message);        
+            ((IClientChannel)channel).Close();
         }
     }
 }

@@ -28,8 +28,8 @@ namespace Server.WS
         }
 
         /// <summary>
-        /// Appends to the existing list, so calling again adds ids that repeat from 0 and no longer
-        /// match their index.
+        /// Appends to the existing list, so calling again adds ids that repeat from 0; GetMessage
+        /// then answers the newer message.
         /// </summary>
         public void Initialize(int msgs, int size)
         {
@@ -66,10 +66,8 @@ namespace Server.WS
         public MessageTransferResponse GetMessage(MessageTransferRequest req)
         {
             MessageTransferResponse response = new MessageTransferResponse();
-            // The list index is used as the message number, so MessageId must lie in 0..Count-1 or
-            // ArgumentOutOfRangeException is thrown. Generated ids match their index, but messages
-            // added by SetMessage land at the end whatever their MessageId.
-            MessageContents msg = m_messages[req.message.MessageId];
+            // The latest message with the requested MessageId, or none if no message has it.
+            MessageContents msg = m_messages.FindLast(m => m.MessageId == req.message.MessageId);
             response.Message = msg;
             return response;
         }

@@ -18,7 +18,6 @@ namespace Messages.WS.Eventing
         string _message_id = "-1";
         string[] _payload;
         int _contentLength;
-        static int numberOfStrings;
 
         public DateTime DateTime
         {
@@ -72,7 +71,7 @@ namespace Messages.WS.Eventing
                 payload.Add(reader.ReadElementContentAsString("Payload" + i, _namespace));
             }
             _payload = payload.ToArray();
-            reader.Skip();
+            reader.MoveToContent();
             reader.ReadEndElement();
         }
 
@@ -104,7 +103,7 @@ namespace Messages.WS.Eventing
         /// </summary>
         public static string[] CreatePayload(int bytes)
         {
-            numberOfStrings = bytes / 8192 + 1;
+            int numberOfStrings = bytes / 8192 + 1;
             string[] payload = new string[numberOfStrings];
             if (numberOfStrings > 1)
             {
