@@ -14,34 +14,34 @@ namespace Server
             {
                 // No base addresses are passed, so endpoint addresses must come from
                 // configuration.
-                ServiceHost serviceHost = new ServiceHost(typeof(SubscriptionManagerService), new Uri[0]);
+                ServiceHost subscriptionHost = new ServiceHost(typeof(SubscriptionManagerService), new Uri[0]);
                 try
                 {
-                    ServiceHost serviceHost2 = new ServiceHost(typeof(NotificationManagerService), new Uri[0]);
+                    ServiceHost notificationHost = new ServiceHost(typeof(NotificationManagerService), new Uri[0]);
                     // If either Open throws, the finally blocks still dispose both hosts, the
                     // notification host before the subscription host.
                     try
                     {
-                        serviceHost.Open();
-                        serviceHost2.Open();
+                        subscriptionHost.Open();
+                        notificationHost.Open();
                         Console.WriteLine("Press any key to stop server(s)...");
                         Console.ReadLine();
-                        serviceHost.Close();
-                        serviceHost2.Close();
+                        subscriptionHost.Close();
+                        notificationHost.Close();
                     }
                     finally
                     {
-                        if (serviceHost2 != null)
+                        if (notificationHost != null)
                         {
-                            ((IDisposable)serviceHost2).Dispose();
+                            ((IDisposable)notificationHost).Dispose();
                         }
                     }
                 }
                 finally
                 {
-                    if (serviceHost != null)
+                    if (subscriptionHost != null)
                     {
-                        ((IDisposable)serviceHost).Dispose();
+                        ((IDisposable)subscriptionHost).Dispose();
                     }
                 }
             }
