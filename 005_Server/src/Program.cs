@@ -1,6 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using System.Runtime.Versioning;
 using System.ServiceModel;
 using RKiss.WSEventing;
 
@@ -14,35 +12,17 @@ namespace Server
             {
                 // No base addresses are passed, so endpoint addresses must come from
                 // configuration.
-                ServiceHost subscriptionHost = new ServiceHost(typeof(SubscriptionManagerService), new Uri[0]);
-                try
+                using (ServiceHost subscriptionHost = new ServiceHost(typeof(SubscriptionManagerService)))
+                using (ServiceHost notificationHost = new ServiceHost(typeof(NotificationManagerService)))
                 {
-                    ServiceHost notificationHost = new ServiceHost(typeof(NotificationManagerService), new Uri[0]);
-                    // If either Open throws, the finally blocks still dispose both hosts, the
-                    // notification host before the subscription host.
-                    try
-                    {
-                        subscriptionHost.Open();
-                        notificationHost.Open();
-                        Console.WriteLine("Press any key to stop server(s)...");
-                        Console.ReadLine();
-                        subscriptionHost.Close();
-                        notificationHost.Close();
-                    }
-                    finally
-                    {
-                        if (notificationHost != null)
-                        {
-                            ((IDisposable)notificationHost).Dispose();
-                        }
-                    }
-                }
-                finally
-                {
-                    if (subscriptionHost != null)
-                    {
-                        ((IDisposable)subscriptionHost).Dispose();
-                    }
+                    // If either Open throws, both hosts are still disposed, the notification host
+                    // before the subscription host.
+                    subscriptionHost.Open();
+                    notificationHost.Open();
+                    Console.WriteLine("Press any key to stop server(s)...");
+                    Console.ReadLine();
+                    subscriptionHost.Close();
+                    notificationHost.Close();
                 }
             }
             catch (Exception exception)
